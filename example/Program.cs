@@ -171,7 +171,7 @@ public static class Program
         GameObject octopus = Make("Octopus", -7f, 0f, null);
         game = octopus.AddComponent<OctopusGame>();
         octopus.AddComponent<Cinemachine.CinemachineImpulseSource>();
-        Circle(octopus, 1f, true);
+        Circle(octopus, 3f, true);
         Paint(octopus, 0.6f, 0.2f, 0.8f);
         ScoreManager scoreManager = octopus.AddComponent<ScoreManager>();
 
@@ -242,10 +242,10 @@ public static class Program
         LevelsSO levels = ScriptableObject.CreateInstance<LevelsSO>();
         levels.Levels = new[]
         {
-            Level(3f, 1.5f, 3, 2, 2, 2, 0.8f),
-            Level(2.5f, 1.5f, 3, 2, 2, 3, 1f),
-            Level(2f, 1f, 4, 2, 2, 4, 1.2f),
-            Level(1.5f, 1f, 5, 3, 3, 5, 1.4f)
+            Level(3f, 1.5f, 3, 2, 1, 2, 0.8f),
+            Level(2.5f, 1.5f, 3, 2, 1, 3, 1f),
+            Level(2f, 1f, 4, 2, 1, 4, 1.2f),
+            Level(1.5f, 1f, 5, 3, 1, 5, 1.4f)
         };
 
         game.Set("state", GameState.Menu).Set("headsUpDisplay", hud).Set("levels", levels).Set("spawner", spawner)
