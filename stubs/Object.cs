@@ -137,8 +137,6 @@ namespace UnityEngine
 
         public Transform transform { get { return place; } }
 
-        public bool activeSelf { get { return active; } }
-
         public bool activeInHierarchy
         {
             get { return active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
