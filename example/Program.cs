@@ -175,7 +175,11 @@ public static class Program
         Paint(octopus, 0.6f, 0.2f, 0.8f);
         ScoreManager scoreManager = octopus.AddComponent<ScoreManager>();
 
-        Make("Main Camera", 0f, 0f, null).AddComponent<Camera>().transform.position = new Vector3(0f, 0f, -10f);
+        Camera view = Make("Main Camera", 0f, 0f, null).AddComponent<Camera>();
+        view.transform.position = new Vector3(0f, 0f, -10f);
+        view.orthographicSize = 5f;
+        view.pixelWidth = 1600;
+        view.pixelHeight = 1000;
 
         menu = Make("Menu", 0f, 2f, null);
         menu.AddComponent<PrepareScreen>().Set("og", game).Set("time", 3f);

@@ -7,9 +7,9 @@ namespace UnityEngine
     /// </summary>
     public class Camera : Component
     {
-        public float orthographicSize = 5f;
-        public int pixelWidth = 1600;
-        public int pixelHeight = 1000;
+        public float orthographicSize;
+        public int pixelWidth;
+        public int pixelHeight;
 
         public static Camera main { get { return Host.Find<Camera>(); } }
 
