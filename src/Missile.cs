@@ -16,8 +16,7 @@ public class Missile : MonoBehaviour
     void Start()
     {
         rb = GetComponent<Rigidbody2D>();
-        // Start overrides the speed set by SetMissile, which runs earlier, right after
-        // Instantiate.
+        // Launches at the speed set by SetMissile, which runs earlier, right after Instantiate.
         rb.velocity = transform.right * speed;
         timer = 0f;
         Reversed = false;

@@ -33,7 +33,7 @@ public class Tentacle : MonoBehaviour
 
         originalColor = rend.material.color;
         unselectedColor = originalColor;
-        // Darkens each channel by half, clamped at zero; for example 0.8 becomes 0.3.
+        // Darkens each channel by 0.5, clamped at zero; for example 0.8 becomes 0.3.
         unselectedColor.r = Mathf.Clamp01(unselectedColor.r - 0.5f);
         unselectedColor.g = Mathf.Clamp01(unselectedColor.g - 0.5f);
         unselectedColor.b = Mathf.Clamp01(unselectedColor.b - 0.5f);
