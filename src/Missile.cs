@@ -33,7 +33,7 @@ public class Missile : MonoBehaviour
             {
                 // Hitting an enemy turns the missile around at once instead of waiting for
                 // mid-flight.
-                RevertMovement();
+                ReverseMovement();
             }
 
             HitEnemy = true;
@@ -48,7 +48,7 @@ public class Missile : MonoBehaviour
             // Half the lifetime goes outbound and half on the return trip.
             if (timer >= time / 2f)
             {
-                RevertMovement();
+                ReverseMovement();
             }
         }
     }
@@ -61,7 +61,7 @@ public class Missile : MonoBehaviour
         Tentacle = inTentacle;
     }
 
-    private void RevertMovement()
+    private void ReverseMovement()
     {
         // The clamp keeps the return speed no greater than the outbound speed.
         rb.velocity = Vector3.ClampMagnitude(-rb.velocity * speed, speed);
