@@ -74,12 +74,12 @@ public class EnemySpawner : MonoBehaviour
         }
     }
 
-    private Vector3 SpawnEnemy(Vector3 spawnPos)
+    private Vector3 SpawnEnemy(Vector3 lastPos)
     {
         Vector3 pos = GetSpawnPos();
         // Closer than one unit on x: shift one unit left or right at random. The x shift is not
         // clamped and may leave the spawn box.
-        if (Mathf.Abs(pos.x - spawnPos.x) < 1f)
+        if (Mathf.Abs(pos.x - lastPos.x) < 1f)
         {
             if (Random.Range(0, 2) == 0)
             {
@@ -93,7 +93,7 @@ public class EnemySpawner : MonoBehaviour
 
         // The y shift is clamped to plus or minus deltaY, so it stays inside the vertical band
         // when the spawner sits at y zero.
-        if (Mathf.Abs(pos.y - spawnPos.y) < 1f)
+        if (Mathf.Abs(pos.y - lastPos.y) < 1f)
         {
             if (Random.Range(0, 2) == 0)
             {
