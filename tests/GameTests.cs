@@ -9,11 +9,12 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// One test a job, played with the start's own commands on the scene "Main", then the rules they rest on.
+/// One test for each thing the game offers a player, played with the start's own commands on the
+/// scene "Main", then the rules they rest on.
 /// </summary>
-public class JobTests
+public class GameTests
 {
-    public JobTests()
+    public GameTests()
     {
         // Each test plays as a new run of the program would, so no freeze is left from the one before.
         Time.timeScale = 1f;
